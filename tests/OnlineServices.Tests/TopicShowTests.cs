@@ -1,6 +1,7 @@
 using System.IO;
 using Android.App;
 using Android.Content;
+using Android.Gms.Ads;
 using Android.Support.V7.Widget;
 using Android.Webkit;
 using Android.Widget;
@@ -54,6 +55,18 @@ namespace OnlineServices.Tests
 
             screen.OnBackPressed();
             Assert.True(screen.IsFinishing);
+        }
+
+        [Fact]
+        public void Interstitial_RaisesAdloadedOnceLoaded()
+        {
+            InterstitialAd ad = Adwrapper.ConstructFullPageAdd(screen, screen.GetString(Resource.String.InterstitialAdID));
+            adlinstner listener = new adlinstner();
+            bool loaded = false;
+            listener.Adloaded += delegate { loaded = ad.IsLoaded; };
+            ad.AdListener = listener;
+            Adwrapper.CustomBuild(ad);
+            Assert.True(loaded);
         }
 
         [Fact]
