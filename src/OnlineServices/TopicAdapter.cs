@@ -44,8 +44,8 @@ namespace OnlineServices
             }
         }
         /// <summary>
-        /// Handlers are added with += on every bind, so a recycled holder keeps earlier delegates
-        /// too, and they capture this call's position, not the holder's current one.
+        /// Handlers are added on a holder's first bind only, so a recycled holder does not pile
+        /// them up, and they read the holder's current AdapterPosition when fired.
         /// </summary>
         public override void OnBindViewHolder(ViewHolder holder, int position)
         {
@@ -53,14 +53,16 @@ namespace OnlineServices
             VHolder.txtTitle.Text = mylist[position].TopicTitledata;
             VHolder.txtDesc.Text = mylist[position].TopicLongDesc;
             VHolder.txtUrl.Text = mylist[position].TopicUrlData;
-            
+            if (VHolder.handlersSet)
+                return;
+            VHolder.handlersSet = true;
             VHolder.cardV.LongClick += delegate
             {
                 // The link travels through shared preferences rather than the intent, so
                 // LoadUrlDataAct must read "UrlLnk" from the default preferences.
                 ISharedPreferencesEditor editorw = PreferenceManager.GetDefaultSharedPreferences(Application.Context).Edit();
                 editorw.Remove("UrlLnk");
-                editorw.PutString("UrlLnk", mylist[position].TopicUrlData);
+                editorw.PutString("UrlLnk", mylist[VHolder.AdapterPosition].TopicUrlData);
                 editorw.Apply();
                 Intent j1 = new Intent(Application.Context, typeof(LoadUrlDataAct));
                 // Starting from Application.Context instead of an activity requires NewTask;
@@ -73,7 +75,7 @@ namespace OnlineServices
             {
                 ISharedPreferencesEditor editorw = PreferenceManager.GetDefaultSharedPreferences(Application.Context).Edit();
                 editorw.Remove("UrlLnk");
-                editorw.PutString("UrlLnk", mylist[position].TopicUrlData);
+                editorw.PutString("UrlLnk", mylist[VHolder.AdapterPosition].TopicUrlData);
                 editorw.Apply();
                 Intent j1 = new Intent(Application.Context, typeof(LoadUrlDataAct));
                 j1.SetFlags(ActivityFlags.NewTask);
@@ -136,6 +138,7 @@ namespace OnlineServices
         public TextView txtUrl { get; set; }
         public RecyclerView rcv { get; set; }
         public Android.Support.V7.Widget.CardView cardV { get; set; }
+        public bool handlersSet { get; set; }
         public TopicHolder(View itemView, Action<int> listener) : base(itemView)
         {
             txtTitle = itemView.FindViewById<TextView>(Resource.Id.topictitle);
@@ -147,7 +150,7 @@ namespace OnlineServices
 
 
             // AdapterPosition is read at click time, so this handler follows the holder when it is
-            // rebound, unlike the bind-time delegates.
+            // rebound.
             itemView.Click += (sender, e) => listener(base.AdapterPosition);
 
         }

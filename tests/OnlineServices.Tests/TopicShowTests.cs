@@ -82,6 +82,23 @@ namespace OnlineServices.Tests
         }
 
         [Fact]
+        public void RecycledHolder_OpensOnlyItsCurrentRowsLink()
+        {
+            TopicAdapter adapter = (TopicAdapter)list.GetAdapter();
+            TopicHolder holder = (TopicHolder)adapter.OnCreateViewHolder(list, 0);
+            adapter.OnBindViewHolder(holder, 0);
+            Activity opened = null;
+            holder.txtTitle.Click += delegate { Host.WaitIdle(); opened = Host.Foreground; };
+            holder.AdapterPosition = 1;
+            adapter.OnBindViewHolder(holder, 1);
+
+            holder.txtTitle.PerformClick();
+            Host.WaitIdle();
+            Assert.Equal("https://example.org/geometry", ((WebView)opened.Window.DecorView).Url);
+            Assert.Same(opened, Host.Foreground);
+        }
+
+        [Fact]
         public void ItemClick_ReportsTappedRowsPosition()
         {
             int position = -1;
