@@ -41,7 +41,7 @@ namespace OnlineServices.ORM
 
             //creating DB
 
-            var db = new SQLiteConnection(dbpath);
+            using var db = new SQLiteConnection(dbpath);
         }
         /// <summary>
         /// Copies the bundled asset to external storage in 2048-byte chunks, replacing any old
@@ -95,7 +95,7 @@ namespace OnlineServices.ORM
                 string output1 = "";
                 output1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
                 var dbpath = Path.Combine(output1, "Renlatec.db3");
-                var db = new SQLiteConnection(dbpath);
+                using var db = new SQLiteConnection(dbpath);
                 db.CreateTable<CreatTbls>();
             }
             catch
@@ -200,7 +200,7 @@ namespace OnlineServices.ORM
         public List<TopicDataStruct> GetDataJava(int TopicNo)
         {
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("OnDBPath", "no");
-            SQLiteConnection conn1 = new SQLiteConnection(DbPath);
+            using SQLiteConnection conn1 = new SQLiteConnection(DbPath);
             List<TopicDataStruct> adapterlist = new List<TopicDataStruct>();
             foreach (var item in conn1.Table<Subtopicstbl>().Where(v => v.TopicId == TopicNo))
             {              
@@ -221,7 +221,7 @@ namespace OnlineServices.ORM
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("DBPath", "no");
             try
             {
-                var conn1 = new SQLiteConnection(DbPath);
+                using var conn1 = new SQLiteConnection(DbPath);
                 AptiResultData itemc = new AptiResultData();
                 itemc.QueNo = QuestionNo;
                 itemc.GivenAnsNo = SubmittedAnswer; ;
@@ -241,7 +241,7 @@ namespace OnlineServices.ORM
             string status = "";
             
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("DBPath", "no");
-            SQLiteConnection conn1 = new SQLiteConnection(DbPath);
+            using SQLiteConnection conn1 = new SQLiteConnection(DbPath);
             try
             {
                 // Updates every row with this QueNo; zero matching rows still returns "Updated".
@@ -261,7 +261,7 @@ namespace OnlineServices.ORM
         {
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("DBPath", "no");
             int CountDat = 0;
-            SQLiteConnection conn1 = new SQLiteConnection(DbPath);
+            using SQLiteConnection conn1 = new SQLiteConnection(DbPath);
             try
             {
 
@@ -283,7 +283,7 @@ namespace OnlineServices.ORM
         {
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("DBPath", "no");
             int CountDat = 0;
-            SQLiteConnection conn1 = new SQLiteConnection(DbPath);
+            using SQLiteConnection conn1 = new SQLiteConnection(DbPath);
             foreach (var item in conn1.Table<AptiResultData>().Where(v => v.QueNo == QuestionNo))
             {
                 if (item.QueNo == QuestionNo)
@@ -304,7 +304,7 @@ namespace OnlineServices.ORM
         public void refreshAptiData()
         {
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("DBPath", "no");
-            SQLiteConnection conn1 = new SQLiteConnection(DbPath);
+            using SQLiteConnection conn1 = new SQLiteConnection(DbPath);
             conn1.DeleteAll<AptiResultData>();
         }
         //Calculating marks
@@ -312,7 +312,7 @@ namespace OnlineServices.ORM
         {
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("DBPath", "no");
             int CountDat = 0;
-            SQLiteConnection conn1 = new SQLiteConnection(DbPath);
+            using SQLiteConnection conn1 = new SQLiteConnection(DbPath);
             try
             {
 
@@ -332,7 +332,7 @@ namespace OnlineServices.ORM
         {
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("DBPath", "no");
             int CountDat = 0;
-            SQLiteConnection conn1 = new SQLiteConnection(DbPath);
+            using SQLiteConnection conn1 = new SQLiteConnection(DbPath);
             try
             {
 
@@ -349,7 +349,7 @@ namespace OnlineServices.ORM
         {
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("DBPath", "no");
             int CountDat = 0;
-            SQLiteConnection conn1 = new SQLiteConnection(DbPath);
+            using SQLiteConnection conn1 = new SQLiteConnection(DbPath);
             try
             {
 
