@@ -87,6 +87,7 @@ namespace OnlineServices.Tests
             TopicAdapter adapter = (TopicAdapter)list.GetAdapter();
             TopicHolder holder = (TopicHolder)adapter.OnCreateViewHolder(list, 0);
             adapter.OnBindViewHolder(holder, 0);
+            // Fires between the first bind's handlers and any a rebind adds: sees the first screen opened.
             Activity opened = null;
             holder.txtTitle.Click += delegate { Host.WaitIdle(); opened = Host.Foreground; };
             holder.AdapterPosition = 1;
