@@ -146,7 +146,7 @@ namespace OnlineServices
             txtUrl = itemView.FindViewById<TextView>(Resource.Id.topicsUrl);
 
             rcv = itemView.FindViewById<RecyclerView>(Resource.Id.recyclerview);
-            cardV = (Android.Support.V7.Widget.CardView)itemView.FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.cardView1);
+            cardV = itemView.FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.cardView1);
 
 
             // AdapterPosition is read at click time, so this handler follows the holder when it is

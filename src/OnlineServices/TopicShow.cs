@@ -54,7 +54,7 @@ namespace OnlineServices
             mAdView.LoadAd(adRequest);
             // API 21 is where status bar colouring is available; older devices keep the theme
             // colour.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
                 Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
@@ -117,8 +117,6 @@ namespace OnlineServices
             // are marshalled here.
             RunOnUiThread(() =>
             {
-                mylistitem = new List<TopicDataStruct>();
-
                 mylistitem = dbr.GetDataJava(Convert.ToInt32(topicId));
                 TopicAdapter Cadpter = new TopicAdapter(mylistitem);
                 recyclerview.SetAdapter(Cadpter);

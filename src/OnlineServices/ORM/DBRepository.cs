@@ -33,9 +33,7 @@ namespace OnlineServices.ORM
         public void CreateDb()
         {
 
-            var output1 = "";
-
-            output1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
+            var output1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
 
             var dbpath = Path.Combine(output1, "Renlatec.db3");
 
@@ -92,8 +90,7 @@ namespace OnlineServices.ORM
         {
             try
             {
-                string output1 = "";
-                output1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
+                string output1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
                 var dbpath = Path.Combine(output1, "Renlatec.db3");
                 using var db = new SQLiteConnection(dbpath);
                 db.CreateTable<CreatTbls>();
@@ -224,8 +221,8 @@ namespace OnlineServices.ORM
                 using var conn1 = new SQLiteConnection(DbPath);
                 AptiResultData itemc = new AptiResultData();
                 itemc.QueNo = QuestionNo;
-                itemc.GivenAnsNo = SubmittedAnswer; ;
-                itemc.IsCorrect = iscorrect12; ;
+                itemc.GivenAnsNo = SubmittedAnswer;
+                itemc.IsCorrect = iscorrect12;
                 conn1.Insert(itemc);
                 status = "Success";
             }
