@@ -60,26 +60,26 @@ namespace OnlineServices
             {
                 // The link travels through shared preferences rather than the intent, so
                 // LoadUrlDataAct must read "UrlLnk" from the default preferences.
-                ISharedPreferencesEditor editorw = PreferenceManager.GetDefaultSharedPreferences(Application.Context).Edit();
-                editorw.Remove("UrlLnk");
-                editorw.PutString("UrlLnk", mylist[VHolder.AdapterPosition].TopicUrlData);
-                editorw.Apply();
-                Intent j1 = new Intent(Application.Context, typeof(LoadUrlDataAct));
+                ISharedPreferencesEditor editor = PreferenceManager.GetDefaultSharedPreferences(Application.Context).Edit();
+                editor.Remove("UrlLnk");
+                editor.PutString("UrlLnk", mylist[VHolder.AdapterPosition].TopicUrlData);
+                editor.Apply();
+                Intent intent = new Intent(Application.Context, typeof(LoadUrlDataAct));
                 // Starting from Application.Context instead of an activity requires NewTask;
                 // without the flag StartActivity throws.
-                j1.SetFlags(ActivityFlags.NewTask);
-                Application.Context.StartActivity(j1);
+                intent.SetFlags(ActivityFlags.NewTask);
+                Application.Context.StartActivity(intent);
 
             };
             VHolder.txtTitle.Click += delegate
             {
-                ISharedPreferencesEditor editorw = PreferenceManager.GetDefaultSharedPreferences(Application.Context).Edit();
-                editorw.Remove("UrlLnk");
-                editorw.PutString("UrlLnk", mylist[VHolder.AdapterPosition].TopicUrlData);
-                editorw.Apply();
-                Intent j1 = new Intent(Application.Context, typeof(LoadUrlDataAct));
-                j1.SetFlags(ActivityFlags.NewTask);
-                Application.Context.StartActivity(j1);
+                ISharedPreferencesEditor editor = PreferenceManager.GetDefaultSharedPreferences(Application.Context).Edit();
+                editor.Remove("UrlLnk");
+                editor.PutString("UrlLnk", mylist[VHolder.AdapterPosition].TopicUrlData);
+                editor.Apply();
+                Intent intent = new Intent(Application.Context, typeof(LoadUrlDataAct));
+                intent.SetFlags(ActivityFlags.NewTask);
+                Application.Context.StartActivity(intent);
             };
         }
         /// <summary>

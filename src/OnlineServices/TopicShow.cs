@@ -118,8 +118,8 @@ namespace OnlineServices
             RunOnUiThread(() =>
             {
                 mylistitem = dbr.GetDataJava(Convert.ToInt32(topicId));
-                TopicAdapter Cadpter = new TopicAdapter(mylistitem);
-                recyclerview.SetAdapter(Cadpter);
+                TopicAdapter adapter = new TopicAdapter(mylistitem);
+                recyclerview.SetAdapter(adapter);
             });
         }
         public override void OnBackPressed()

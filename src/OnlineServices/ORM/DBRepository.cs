@@ -33,9 +33,9 @@ namespace OnlineServices.ORM
         public void CreateDb()
         {
 
-            var output1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
+            var folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
 
-            var dbpath = Path.Combine(output1, "Renlatec.db3");
+            var dbpath = Path.Combine(folder, "Renlatec.db3");
 
             //creating DB
 
@@ -53,11 +53,11 @@ namespace OnlineServices.ORM
             string fname = "ServicePELBERA.db3";
             string destinationFile = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.ToString(), fname);
 
-            ISharedPreferencesEditor editor2 = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit();
-            editor2.Remove("OnDBPath");
+            ISharedPreferencesEditor editor = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit();
+            editor.Remove("OnDBPath");
             // The path is saved before the copy, so it is set even when the copy fails.
-            editor2.PutString("OnDBPath", destinationFile);
-            editor2.Apply();
+            editor.PutString("OnDBPath", destinationFile);
+            editor.Apply();
             try
             {
                 if (File.Exists(destinationFile))
@@ -90,8 +90,8 @@ namespace OnlineServices.ORM
         {
             try
             {
-                string output1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
-                var dbpath = Path.Combine(output1, "Renlatec.db3");
+                string folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
+                var dbpath = Path.Combine(folder, "Renlatec.db3");
                 using var db = new SQLiteConnection(dbpath);
                 db.CreateTable<CreatTbls>();
             }
@@ -115,9 +115,9 @@ namespace OnlineServices.ORM
                 using (var conn1 = new SQLiteConnection(DbPath))
                 {
                 
-                    var QunAns = conn1.Query<QuestionAns>("select * from QuesAns where subid= ? and QNo= ? ", SubjectId,QuestionNo).FirstOrDefault();
-                    QuestionData = QunAns.Ques;
-                    AnswerData = QunAns.Ans;
+                    var QueAns = conn1.Query<QuestionAns>("select * from QuesAns where subid= ? and QNo= ? ", SubjectId,QuestionNo).FirstOrDefault();
+                    QuestionData = QueAns.Ques;
+                    AnswerData = QueAns.Ans;
                     status = "Success";
                 }
             }
@@ -135,14 +135,14 @@ namespace OnlineServices.ORM
             {
                 using (var conn1 = new SQLiteConnection(DbPath))
                 {
-                    var QunAns = conn1.Query<AptiQuesAns>("select * from AptiQues where Queno= ? ", QuestionNo).FirstOrDefault();                     
-                    AptiQueNo = QunAns.QueNo;
-                    AptiQues = QunAns.Ques;
-                    AptiCorrAns = QunAns.CorrAns;
-                    AptiAns1Data = QunAns.ans1data;
-                    AptiAns2Data = QunAns.ans2data;
-                    AptiAns3Data = QunAns.ans3data;
-                    AptiAns4Data = QunAns.ans4data;
+                    var QueAns = conn1.Query<AptiQuesAns>("select * from AptiQues where Queno= ? ", QuestionNo).FirstOrDefault();                     
+                    AptiQueNo = QueAns.QueNo;
+                    AptiQues = QueAns.Ques;
+                    AptiCorrAns = QueAns.CorrAns;
+                    AptiAns1Data = QueAns.ans1data;
+                    AptiAns2Data = QueAns.ans2data;
+                    AptiAns3Data = QueAns.ans3data;
+                    AptiAns4Data = QueAns.ans4data;
                     status = "Success";
                 }
             }
@@ -180,19 +180,19 @@ namespace OnlineServices.ORM
         public int GetPreviousQuestion(int SubjectId, int QuestionNo)
         {
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("DBPath", "no");
-            int NextNo = QuestionNo;
+            int PrevNo = QuestionNo;
             try
             {
                 using (var conn1 = new SQLiteConnection(DbPath))
                 {
-                    NextNo = conn1.Query<GetPrevQuesNo>("select ifnull(max(QNo),0) PrevQues from QuesAns where subid= ? and QNo< ? ", SubjectId, QuestionNo).FirstOrDefault().PrevQues;
+                    PrevNo = conn1.Query<GetPrevQuesNo>("select ifnull(max(QNo),0) PrevQues from QuesAns where subid= ? and QNo< ? ", SubjectId, QuestionNo).FirstOrDefault().PrevQues;
                 }
             }
             catch (Exception ex)
             {
-                NextNo = QuestionNo;
+                PrevNo = QuestionNo;
             }
-            return NextNo;
+            return PrevNo;
         }
         public List<TopicDataStruct> GetDataJava(int TopicNo)
         {
@@ -212,18 +212,18 @@ namespace OnlineServices.ORM
         /// Inserts a new row each call with no duplicate check; callers use IsFoundQuestion to
         /// choose between this and UpdateAptiAnswer.
         /// </summary>
-        public string InsertAptiAnswer(int QuestionNo, int SubmittedAnswer, int iscorrect12)
+        public string InsertAptiAnswer(int QuestionNo, int SubmittedAnswer, int iscorrect)
         {
             string status = "";
             string DbPath = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("DBPath", "no");
             try
             {
                 using var conn1 = new SQLiteConnection(DbPath);
-                AptiResultData itemc = new AptiResultData();
-                itemc.QueNo = QuestionNo;
-                itemc.GivenAnsNo = SubmittedAnswer;
-                itemc.IsCorrect = iscorrect12;
-                conn1.Insert(itemc);
+                AptiResultData item = new AptiResultData();
+                item.QueNo = QuestionNo;
+                item.GivenAnsNo = SubmittedAnswer;
+                item.IsCorrect = iscorrect;
+                conn1.Insert(item);
                 status = "Success";
             }
             catch (Exception ex)
